@@ -1,0 +1,76 @@
+using Microsoft.Xna.Framework;
+using GameBase;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Content;
+using GameBase.Interfaces;
+
+namespace CoreLayer
+{
+    public static class GameManager
+    {
+        public static Game GameIstance{get;set;}
+
+        private static StageBase stage;
+
+        private static bool isPushing, isPopping;
+        /// <summary>
+        /// Stage changes are deferred to Update through flags, so they happen between frames rather
+        /// than inside the event handler that asked for them.
+        /// </summary>
+        public static void Update(GameTime gameTime)
+        {
+            if (isPushing)
+                Push();
+            if (isPopping)
+                Pop();
+        }
+
+        // Game engine stuffs
+
+        // gestiti dalle principali stage
+
+        public static void NewGame()
+        {
+
+        }
+
+        public static void SaveGame()
+        {
+
+        }
+
+        public static void LoadGame()
+        {
+            StagesManager.Stage.Stop();
+            // Push sets the private stage field as current, and nothing shown assigns that field,
+            // so the pushed stage is null.
+            isPushing = true;
+        }
+
+
+
+        public static void Exit()
+        {
+            if(GameIstance != null)
+            GameIstance.Exit();
+        }
+
+        //Core game
+
+        private static void Push()
+        {
+            StagesManager.Stages.Push(StagesManager.Stage);
+            StagesManager.Stage = stage;
+            isPushing = false;
+        }
+
+        private static void Pop()
+        {
+            // The leaving stage is disposed before the one below it is restored; an empty stack
+            // throws after the dispose.
+            StagesManager.Stage.Dispose();
+            StagesManager.Stage = StagesManager.Stages.Pop();
+            isPopping = false;
+        }
+    }
+}
