@@ -130,7 +130,7 @@ namespace CoreLayer
                         // The text colour's alpha is dropped and replaced with 255.
                         CurrentSpriteBatch.DrawString(font, iDText.Text,
                             iDText.Position,
-                            new Color(iDText.TextColor.R,iDText.TextColor.G,iDText.TextColor.B,255), 0, iDText.Origin, 1f, SpriteEffects.None,
+                            new Color(iDText.TextColor.R,iDText.TextColor.G,iDText.TextColor.B,(byte)255), 0, iDText.Origin, 1f, SpriteEffects.None,
                             0f);
                     }
         }

@@ -60,11 +60,11 @@ namespace CoreLayer
 
         private static void StageBase_StageTransaction(object sender, StageTransactionArgs e,bool needsFadeIn)
         {
-            if (e.TransactionType == StageTransactionArgs.TransactionTo.PushTo)
+            if (e.TransactionType == StageTransactionArgs.TransactionTo.Next)
                 Push(e.Stage,needsFadeIn);
-            else if (e.TransactionType == StageTransactionArgs.TransactionTo.LoadTo)
+            else if (e.TransactionType == StageTransactionArgs.TransactionTo.NextWithoutPushThis)
             {
-                // LoadTo replaces the current stage without pushing it, so a Pop afterwards
+                // NextWithoutPushThis replaces the current stage without pushing it, so a Pop afterwards
                 // returns to whatever was under the replaced stage.
                 Stage = e.Stage;
             }

@@ -26,7 +26,7 @@ namespace ResourcesManager
             // Path is the working directory, not the executable folder, so a different startup
             // directory changes where sound files are found; fileName may include subfolders under
             // Audio.
-            var fullPath = Directory.GetCurrentDirectory() + "\\ResourcesLibrary\\Audio\\" + fileName;
+            var fullPath = (Directory.GetCurrentDirectory() + "\\ResourcesLibrary\\Audio\\" + fileName).Replace('\\', Path.DirectorySeparatorChar);
                 	
             if (File.Exists(fullPath)) 
            		sound = new Audio(fullPath, autoRun);

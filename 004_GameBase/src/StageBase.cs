@@ -230,7 +230,7 @@ namespace GameBase
         {
             keys = new Microsoft.Xna.Framework.Input.Keys[1];
 
-            if (e.Key.State == GameBase.Helpers.KeyboardState.Pressed)
+            if (e.Key.State == GameBase.Helpers.State.keyPressed)
             {
                 keys[0] = e.Key.Key;
             }
@@ -268,17 +268,17 @@ namespace GameBase
             StageBase.load(this, new EventArgs());
         }
 
-        protected static void PlayMusic(string fileName, int volume, bool needsLoop)
+        protected static void PlayMusic(string fileName, int volume = 0, bool needsLoop = true)
         {
             StageBase.playMusic(fileName, volume, needsLoop);
         }
 
-        protected static void PlayFx(string fileName, int volume)
+        protected static void PlayFx(string fileName, int volume = 0)
         {
             StageBase.playFx(fileName, volume);
         }
 
-        protected static void ChangeVolume(string fileName, int volume)
+        protected static void ChangeVolume(string fileName, int volume = 0)
         {
             StageBase.changeVolume(fileName, volume);
         }

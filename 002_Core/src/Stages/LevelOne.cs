@@ -115,7 +115,7 @@ namespace Core.Stages
                         buildingRect = new Rectangle(1470, 0, 1000, 520);
                         rightWallRect = new Rectangle(1570, 570, 1000, 1000);
 
-                        pressE = new Label(FontType.standardFont);
+                        pressE = new Label(FontType.Standard);
                         pressE.Text = "Press 'E' to push the button!";
                         pressE.Position = new Vector2(1300, 850);
                         pressE.IsVisible = false;
@@ -158,7 +158,7 @@ namespace Core.Stages
             if (myHero.Position.X > 1600)
             {
                 LevelTwo nextLevel = new LevelTwo();
-                StageTransactionArgs levelTransaction = new StageTransactionArgs(nextLevel,StageTransactionArgs.TransactionTo.NextStage);
+                StageTransactionArgs levelTransaction = new StageTransactionArgs(nextLevel,StageTransactionArgs.TransactionTo.Next);
                 RaiseStageTransaction(this, levelTransaction, true);
             }
 

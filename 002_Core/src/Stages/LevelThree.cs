@@ -261,7 +261,7 @@ namespace Core.Stages
                     if (h.Position.X > 1620)
                     {
                         LevelFour l = new LevelFour();
-                        StageTransactionArgs args = new StageTransactionArgs(l, StageTransactionArgs.TransactionTo.NextLevel);
+                        StageTransactionArgs args = new StageTransactionArgs(l, StageTransactionArgs.TransactionTo.Next);
                         RaiseStageTransaction(this, args, true);
                     }
                     // The cone texture is offset by (-1900, -900) from the hero. For a hero at

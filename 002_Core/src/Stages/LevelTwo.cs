@@ -149,13 +149,13 @@ namespace Core.Stages
                         // are drawn without a collider.
                         railingRect = new Rectangle((int)upRailing.Position.X, (int)upRailing.Position.Y, upRailing.Texture.Width, upRailing.Texture.Height);
 
-                        pressE = new Label(FontType.standardFont);
+                        pressE = new Label(FontType.Standard);
                         pressE.Text = "Press 'E' to bring the key!";
                         pressE.Position = new Vector2(1300, 850);
                         pressE.IsVisible = false;
                         DrawablesText.Add(pressE);
 
-                        pressEToss = new Label(FontType.standardFont);
+                        pressEToss = new Label(FontType.Standard);
                         pressEToss.Text = "Press 'E' to toss the key on the ground!";
                         pressEToss.Position = new Vector2(1200, 850);
                         pressEToss.IsVisible = false;
@@ -221,7 +221,7 @@ namespace Core.Stages
             if (myHero.Position.X > 1620)
             {
                 LevelThree nextLevel = new LevelThree();
-                StageTransactionArgs levelTransaction = new StageTransactionArgs(nextLevel,StageTransactionArgs.TransactionTo.NextStage);
+                StageTransactionArgs levelTransaction = new StageTransactionArgs(nextLevel,StageTransactionArgs.TransactionTo.Next);
                 RaiseStageTransaction(this, levelTransaction, true);
             }
 

@@ -49,6 +49,21 @@ namespace GameBase.Interfaces
         /// <summary>
         /// Verdana Font
         /// </summary>
-        Verdana
+        Verdana,
+
+        /// <summary>
+        /// Standard Font
+        /// </summary>
+        Standard,
+
+        /// <summary>
+        /// Big Courier Font
+        /// </summary>
+        CourierBig,
+
+        /// <summary>
+        /// Arial Font
+        /// </summary>
+        Arial
     }
 }

@@ -1,0 +1,68 @@
+// Stand-in for Managed DirectX's Microsoft.DirectX.AudioVideoPlayback.Audio, a Windows-only sound
+// device that no registry serves. It keeps the state of one sound (playing, paused or stopped,
+// volume, position) and writes a line to standard output for each Play, Pause, Stop and volume
+// change, so that a run shows what would be heard. It decodes and plays nothing.
+using System;
+
+namespace Microsoft.DirectX.AudioVideoPlayback
+{
+    public class Audio
+    {
+        private readonly string fileName;
+        private int volume;
+        private string state = "stopped";
+
+        /// <summary>
+        /// Raised when the sound reaches its end; nothing is decoded here, so it never comes.
+        /// </summary>
+#pragma warning disable CS0067
+        public event EventHandler Ending;
+#pragma warning restore CS0067
+
+        public Audio(string fileName, bool autoRun)
+        {
+            this.fileName = fileName;
+            if (autoRun)
+                Play();
+        }
+
+        /// <summary>
+        /// -10000 is silent, 0 is full.
+        /// </summary>
+        public int Volume
+        {
+            get { return volume; }
+            set
+            {
+                volume = value;
+                Report("volume");
+            }
+        }
+
+        public double CurrentPosition { get; set; }
+
+        public void Play()
+        {
+            state = "playing";
+            Report("Play");
+        }
+
+        public void Pause()
+        {
+            state = "paused";
+            Report("Pause");
+        }
+
+        public void Stop()
+        {
+            state = "stopped";
+            CurrentPosition = 0;
+            Report("Stop");
+        }
+
+        private void Report(string action)
+        {
+            Console.WriteLine("Audio " + action + ": " + fileName + " volume " + volume + " " + state);
+        }
+    }
+}
