@@ -79,15 +79,19 @@ namespace Adventure.Tests
         }
 
         /// <summary>
-        /// Draws a frame with the game's own Draw into a 1600x900 target and returns its pixels.
+        /// Draws a frame, with the game's own Draw unless another is given, into a 1600x900 target
+        /// and returns its pixels.
         /// </summary>
-        public static Color[] Screen()
+        public static Color[] Screen(Action draw = null)
         {
             GraphicsDevice device = RunningGame.GraphicsDevice;
             using (var target = new RenderTarget2D(device, 1600, 900))
             {
                 device.SetRenderTarget(target);
-                typeof(MainGame).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(RunningGame, new object[] { new GameTime() });
+                if (draw == null)
+                    typeof(MainGame).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(RunningGame, new object[] { new GameTime() });
+                else
+                    draw();
                 device.SetRenderTarget(null);
                 var pixels = new Color[1600 * 900];
                 target.GetData(pixels);

@@ -82,6 +82,7 @@ namespace CoreLayer
             if (drawableText.IsVisible)
                 if (!string.IsNullOrEmpty(drawableText.Text))
                 {
+                    Draw(new List<IDrawableText> { drawableText });
                 }
         }
 

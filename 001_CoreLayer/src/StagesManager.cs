@@ -56,6 +56,7 @@ namespace CoreLayer
 
         private static void StageBase_Exit()
         {
+            GameManager.Exit();
         }
 
         private static void StageBase_StageTransaction(object sender, StageTransactionArgs e,bool needsFadeIn)
