@@ -104,6 +104,11 @@ namespace Adventure.Tests
             return screen[y * 1600 + x];
         }
 
+        public static Color[] Region(Color[] screen, int x, int y, int width, int height)
+        {
+            return Enumerable.Range(y, height).SelectMany(row => Enumerable.Range(x, width).Select(column => Pixel(screen, column, row))).ToArray();
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);

@@ -75,11 +75,7 @@ namespace Adventure.Tests
         public void TheHintIsDrawnInWhiteWithABlackOutline()
         {
             var level = Stage(new LevelOne());
-            Color[] Hint()
-            {
-                Color[] screen = Screen();
-                return Enumerable.Range(840, 60).SelectMany(y => Enumerable.Range(1290, 310).Select(x => Pixel(screen, x, y))).ToArray();
-            }
+            Color[] Hint() => Region(Screen(), 1290, 840, 310, 60);
             Assert.DoesNotContain(Color.Black, Hint());
 
             Press(1, Keys.Down);

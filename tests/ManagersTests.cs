@@ -137,7 +137,7 @@ namespace Adventure.Tests
                 GraphicsManager.Draw(label);
                 batch.End();
             });
-            Color[] text = Enumerable.Range(90, 40).SelectMany(y => Enumerable.Range(90, 80).Select(x => Pixel(screen, x, y))).ToArray();
+            Color[] text = Region(screen, 90, 90, 80, 40);
             Assert.Contains(Color.White, text);
             Assert.Contains(Color.Black, text);
         }
