@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using Xunit;
 using CoreLayer;
 using Core.Controls;
+using Core.Objects;
 using Core.Stages;
 using GameBase;
 using static Adventure.Tests.GameFixture;
@@ -112,6 +113,31 @@ namespace Adventure.Tests
             Assert.Throws<KeyNotFoundException>(() => AudioManager.ChangeVolume("Silence.mp3", 0));
             Exception missing = Assert.Throws<Exception>(() => AudioManager.PlayFX("Silence.wav"));
             Assert.EndsWith("Silence.wav not found!", missing.Message);
+        }
+
+        [Fact]
+        public void ASavedLevelIsLoadedAfreshOverTheCurrentStage()
+        {
+            var saved = Stage(new LevelTwo());
+            saved.SaveStage();
+            var current = Stage(new LevelThree());
+            current.LoadGame();
+            Frames(1);
+            Assert.IsType<LevelTwo>(StagesManager.Stage);
+            Assert.NotSame(saved, StagesManager.Stage);
+            Assert.Same(current, StagesManager.Stages.Peek());
+        }
+
+        [Fact]
+        public void ANewGameStartsOverOnLevelOneOverTheCurrentStage()
+        {
+            var current = Stage(new LevelThree());
+            current.NewGameStart();
+            Frames(1);
+            var level = Assert.IsType<LevelOne>(StagesManager.Stage);
+            Assert.NotSame(StartStage, level);
+            Assert.Equal(new Vector2(50, 400), level.Drawables.OfType<Hero>().Single().Position);
+            Assert.Same(current, StagesManager.Stages.Peek());
         }
 
         [Fact]

@@ -1,8 +1,11 @@
+using System;
+using System.IO;
 using Microsoft.Xna.Framework;
 using GameBase;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using GameBase.Interfaces;
+using Core.Stages;
 
 namespace CoreLayer
 {
@@ -31,19 +34,21 @@ namespace CoreLayer
 
         public static void NewGame()
         {
-
+            StagesManager.Stage.Stop();
+            stage = new LevelOne();
+            isPushing = true;
         }
 
         public static void SaveGame()
         {
-
+            File.WriteAllText("Save.txt", StagesManager.Stage.GetType().FullName);
         }
 
         public static void LoadGame()
         {
+            stage = (StageBase)Activator.CreateInstance(Type.GetType(File.ReadAllText("Save.txt")));
             StagesManager.Stage.Stop();
-            // Push sets the private stage field as current, and nothing shown assigns that field,
-            // so the pushed stage is null.
+            // Push makes the saved stage, created afresh above, the current one.
             isPushing = true;
         }
 
