@@ -1,12 +1,12 @@
 // Stand-in for Managed DirectX's Microsoft.DirectX.AudioVideoPlayback.Audio, a Windows-only sound
-// device that no registry serves. It keeps the state of one sound (playing, paused or stopped,
-// volume, position) and writes a line to standard output for each Play, Pause, Stop and volume
-// change, so that a run shows what would be heard. It decodes and plays nothing.
+// device that no registry serves. It keeps the state of one sound (playing, paused, stopped or
+// disposed, volume, position) and writes a line to standard output for each Play, Pause, Stop,
+// Dispose and volume change, so that a run shows what would be heard. It decodes and plays nothing.
 using System;
 
 namespace Microsoft.DirectX.AudioVideoPlayback
 {
-    public class Audio
+    public class Audio : IDisposable
     {
         private readonly string fileName;
         private int volume;
@@ -58,6 +58,12 @@ namespace Microsoft.DirectX.AudioVideoPlayback
             state = "stopped";
             CurrentPosition = 0;
             Report("Stop");
+        }
+
+        public void Dispose()
+        {
+            state = "disposed";
+            Report("Dispose");
         }
 
         private void Report(string action)

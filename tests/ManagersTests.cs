@@ -80,7 +80,7 @@ namespace Adventure.Tests
             AudioManager.ChangeAudio("Dreamwalker.mp3", -2000);
             Assert.Matches("volume -2000 paused\n$", TakeAudio().Replace("\r", ""));
             AudioManager.ChangeAudio("Psyco.mp3");
-            Assert.Matches("^Audio Stop: .*Dreamwalker.mp3 .*\n(.*Psyco.mp3.*\n){3}$", TakeAudio().Replace("\r", ""));
+            Assert.Matches("^Audio Stop: .*Dreamwalker.mp3 .*\nAudio Dispose: .*Dreamwalker.mp3 .*\n(.*Psyco.mp3.*\n){3}$", TakeAudio().Replace("\r", ""));
 
             Global.IsMusicOn = false;
             AudioManager.Play();

@@ -36,6 +36,8 @@ namespace CoreLayer
                 Initialize();
                 return;
             }
+            music.Ending -= MusicFinished;
+            music.Dispose();
             music = LoadResources.LoadAudioFromStream("Music\\" + audioName, true);
             music.Volume = audioVolume;
             music.Pause();
@@ -63,6 +65,7 @@ namespace CoreLayer
             // Each effect loads a new Audio object, and it is never cached.
             Audio FX = LoadResources.LoadAudioFromStream("Fx\\" + fxName, true);
             FX.Volume = volume;
+            FX.Ending += (sender, e) => FX.Dispose();
             FX.Play();
         }
 
