@@ -29,14 +29,14 @@ namespace Adventure.Tests
             Press(1, Keys.Tab);
             Assert.True(heroes[1].HasFocus);
             Assert.False(heroes[0].HasFocus);
-            Assert.Matches("^Audio volume: .*Music/Psyco.mp3 volume 0 paused\n$", TakeAudio().Replace("\r", ""));
+            Assert.Matches("^Audio volume: .*Dreamwalker.mp3 volume -10000 playing\nAudio volume: .*Music/Psyco.mp3 volume 0 paused\n$", TakeAudio().Replace("\r", ""));
             Press(1, Keys.Up);
             Assert.Equal(480, heroes[1].Position.Y);
             Assert.Equal(520, heroes[0].Position.Y);
 
             Press(1, Keys.Tab);
             Assert.True(heroes[0].HasFocus);
-            Assert.Matches("^Audio volume: .*Dreamwalker.mp3 volume -10000 playing\nAudio volume: .*Dreamwalker.mp3 volume 0 playing\n$", TakeAudio().Replace("\r", ""));
+            Assert.Matches("^Audio volume: .*Dreamwalker.mp3 volume -10000 playing\nAudio volume: .*Psyco.mp3 volume -10000 paused\nAudio volume: .*Dreamwalker.mp3 volume 0 playing\n$", TakeAudio().Replace("\r", ""));
         }
     }
 }

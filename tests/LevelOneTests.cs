@@ -72,6 +72,18 @@ namespace Adventure.Tests
         }
 
         [Fact]
+        public void HoldingUpIntoTheButtonStillLetsTheHeroWalkRightBelowIt()
+        {
+            var level = Stage(new LevelOne());
+            Hero hero = level.Drawables.OfType<Hero>().Single();
+
+            Press(3, Keys.Down);
+            Press(45, Keys.Right);
+            Press(1, Keys.Up, Keys.Right);
+            Assert.Equal(new Vector2(970, 460), hero.Position);
+        }
+
+        [Fact]
         public void TheHintIsDrawnInWhiteWithABlackOutline()
         {
             var level = Stage(new LevelOne());

@@ -66,5 +66,17 @@ namespace Adventure.Tests
             Press(1, Keys.Right);
             Assert.IsType<LevelFour>(StagesManager.Stage);
         }
+
+        [Fact]
+        public void HoldingUpIntoTheKunaiStillLetsTheHeroWalkRightBelowIt()
+        {
+            var level = Stage(new LevelThree());
+            var heroes = Field<List<Hero>>(level, "heroes");
+
+            Press(3, Keys.Down);
+            Press(45, Keys.Right);
+            Press(1, Keys.Up, Keys.Right);
+            Assert.Equal(new Vector2(970, 460), heroes[0].Position);
+        }
     }
 }

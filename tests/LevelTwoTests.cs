@@ -53,7 +53,7 @@ namespace Adventure.Tests
         }
 
         [Fact]
-        public void TheUpperRailingStopsTheHero()
+        public void TheUpperRailingStopsTheHeroGoingUpButNotAlongIt()
         {
             var level = Stage(new LevelTwo());
             Hero hero = level.Drawables.OfType<Hero>().Single();
@@ -61,6 +61,8 @@ namespace Adventure.Tests
             Press(20, Keys.Right);
             Press(12, Keys.Up);
             Assert.Equal(new Vector2(450, 220), hero.Position);
+            Press(1, Keys.Up, Keys.Right);
+            Assert.Equal(new Vector2(470, 220), hero.Position);
         }
     }
 }

@@ -51,6 +51,13 @@ namespace Adventure.Tests
             Assert.True(item.IsActive);
             Assert.Equal(0, item.DelayToActivate);
             Assert.Equal(new Vector2(20, 0), item.Sprite.Position);
+
+            Item third = null;
+            third = new Item(null, null, () => { uses++; third.IsEventResolved = true; }) { HeroSelected = 3 };
+            third.Update(Elapsed(800));
+            third.HandleInput();
+            third.Update(Elapsed(0));
+            Assert.Equal(2, uses);
             Hold();
         }
 

@@ -81,9 +81,7 @@ namespace Core.Objects
                 launchInteractiveFunction[2] = functionThree;
                 Sprite = new Sprite2D(false);
                 HeroSelected = 1;
-                // 10000 exceeds the 1000 cap: Update never increments it and HandleInput's == 1000
-                // test never passes.
-                DelayToActivate = 10000;
+                DelayToActivate = 200;
             }
         #endregion
 

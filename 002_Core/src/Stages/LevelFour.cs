@@ -304,8 +304,9 @@ namespace Core.Stages
                                 }
 
                                 // Not an else of the vertical branch, so diagonal input moves on
-                                // both axes, and the horizontal test uses the collider already
-                                // shifted vertically.
+                                // both axes, and the horizontal test takes the collider afresh,
+                                // from where the vertical step left the hero.
+                                heroCurrentCollider = heroes[i].ColliderArea();
                                 if (state.IsKeyDown(Keys.Right))
                                 {
                                     heroCurrentCollider.X = heroCurrentCollider.X + 20;
@@ -342,8 +343,8 @@ namespace Core.Stages
         }
 
         /// <summary>
-        /// Passes focus to the next hero, wrapping from the last to the first, and restores that
-        /// hero's music volume.
+        /// Passes focus to the next hero, wrapping from the last to the first, mutes the track of
+        /// the hero that loses it and restores the next hero's music volume.
         /// </summary>
         private void SwitchHero()
         {
@@ -352,6 +353,7 @@ namespace Core.Stages
                 if (heroes[i].HasFocus)
                 {
                     heroes[i].HasFocus = false;
+                    StageBase.ChangeVolume(heroes[i].MusicName, -10000);
                     int Nextindex;
                     if (i < heroes.Count - 1)
                     {

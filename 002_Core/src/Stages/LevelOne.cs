@@ -223,6 +223,7 @@ namespace Core.Stages
                                 }
                     }
 
+                    heroTempRect = myHero.ColliderArea();
                     if (keyboardState.IsKeyDown(Keys.Right))
                     {
                         heroTempRect.X += 20;

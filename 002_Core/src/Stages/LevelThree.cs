@@ -457,9 +457,8 @@ namespace Core.Stages
                                 if (key.IsKeyDown(Keys.Up))
                                 {
                                     areaHero.Y = areaHero.Y - 20;
-                                    // areaHero has already been moved by any vertical test above
-                                    // it. A diagonal check uses both offsets, for example Y - 20
-                                    // and X + 20.
+                                    // The horizontal test below takes areaHero afresh, from where
+                                    // the vertical step left the hero.
                                     if ((!areaHero.Intersects(keyKunai.ColliderArea()) || keyKunai == h.DraggingItem)
                                         && !areaHero.Intersects(buildingRect) && (!areaHero.Intersects(doorRect) || isDoorOpened == true)
                                         && !areaHero.Intersects(rightWallRect) && !areaHero.Intersects(jailWall))
@@ -485,6 +484,7 @@ namespace Core.Stages
                                     }
                                 }
                                 
+                                areaHero = h.ColliderArea();
                                 if (key.IsKeyDown(Keys.Right))
                                 {
                                     areaHero.X = areaHero.X + 20;

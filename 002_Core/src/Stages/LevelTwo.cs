@@ -275,9 +275,8 @@ namespace Core.Stages
                     if (myHero.ActualFrame == Point.Zero)
                         StageBase.PlayFx("Footsteps/Footstep" + randomNumber + ".wav");
 
-                    // The collider is tested at the would-be position; vertical and horizontal
-                    // shifts accumulate, so a diagonal move checks the combined offset for the
-                    // horizontal part.
+                    // The collider is tested at the would-be position; the horizontal part of a
+                    // diagonal move is tested from where the vertical step left the hero.
                     Rectangle heroTempRect = myHero.ColliderArea();
 
                     if (keyboardState.IsKeyDown(Keys.Up))
@@ -307,6 +306,7 @@ namespace Core.Stages
                                     }
                     }
 
+                    heroTempRect = myHero.ColliderArea();
                     if (keyboardState.IsKeyDown(Keys.Right))
                     {
                         heroTempRect.X += 20;
