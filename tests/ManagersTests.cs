@@ -141,6 +141,21 @@ namespace Adventure.Tests
         }
 
         [Fact]
+        public void AStageEventsFirstHandlerIsRemovedByTheSameHandler()
+        {
+            var current = Stage(new LevelThree());
+            int requests = 0;
+            EventHandler counter = (sender, e) => requests++;
+            StageBase.NewGame -= StagesManager.StageBase_NewGame;
+            StageBase.NewGame += counter;
+            current.NewGameStart();
+            StageBase.NewGame -= counter;
+            StageBase.NewGame += StagesManager.StageBase_NewGame;
+            Assert.Equal(1, requests);
+            Assert.False(current.IsStopped);
+        }
+
+        [Fact]
         public void ToggleFullScreenSwitchesTheWindowAndBack()
         {
             var graphics = (GraphicsDeviceManager)RunningGame.Services.GetService(typeof(IGraphicsDeviceManager));

@@ -6,6 +6,7 @@ using Xunit;
 using Core.Objects;
 using Core.Stages;
 using ResourcesManager;
+using GameBase.Helpers;
 using static Adventure.Tests.GameFixture;
 
 namespace Adventure.Tests
@@ -59,6 +60,26 @@ namespace Adventure.Tests
             third.Update(Elapsed(0));
             Assert.Equal(2, uses);
             Hold();
+        }
+
+        [Fact]
+        public void KeyChangesRunWithNoHandlerAndReachOnlyTheHandlersStillSubscribed()
+        {
+            int changes = 0;
+            KeyStateChangedHandler counter = (sender, e) => changes++;
+            var input = new InputHelper();
+            input.SendInput(new[] { Keys.A });
+            Hold(Keys.A);
+            input.Update(Elapsed(0));
+
+            input.KeyStateChanged += counter;
+            Hold();
+            input.Update(Elapsed(0));
+            input.KeyStateChanged -= counter;
+            Hold(Keys.A);
+            input.Update(Elapsed(0));
+            Hold();
+            Assert.Equal(1, changes);
         }
 
         [Fact]

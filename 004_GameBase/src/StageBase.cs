@@ -67,7 +67,7 @@ namespace GameBase
 
         #region Delegates
         /// <summary>
-        /// The first handler is wrapped in a new delegate, and later ones are combined with it.
+        /// The first handler is stored as it is, and later ones are combined with it.
         /// Remove is skipped while nothing is subscribed.
         /// </summary>
         public static event ExitGameHandler Exit
@@ -75,7 +75,7 @@ namespace GameBase
             add
             {
                 if (exit == null)
-                    exit = new ExitGameHandler(value);
+                    exit = value;
                 else
                     StageBase.exit += value;
             }
@@ -91,7 +91,7 @@ namespace GameBase
             add
             {
                 if (stageTransaction == null)
-                    stageTransaction = new StageTransactionHandler(value);
+                    stageTransaction = value;
                 else
                     StageBase.stageTransaction += value;
             }
@@ -107,7 +107,7 @@ namespace GameBase
             add
             {
                 if (save == null)
-                    save = new EventHandler(value);
+                    save = value;
                 else
                     StageBase.save += value;
             }
@@ -123,7 +123,7 @@ namespace GameBase
             add
             {
                 if (load == null)
-                    load = new EventHandler(value);
+                    load = value;
                 else
                     StageBase.load += value;
             }
@@ -139,7 +139,7 @@ namespace GameBase
             add
             {
                 if (newGame == null)
-                    newGame = new EventHandler(value);
+                    newGame = value;
                 else
                     StageBase.newGame += value;
             }
@@ -155,7 +155,7 @@ namespace GameBase
             add
             {
                 if (playMusic == null)
-                    playMusic = new PlayMusicHandler(value);
+                    playMusic = value;
                 else
                     StageBase.playMusic += value;
             }
@@ -171,7 +171,7 @@ namespace GameBase
             add
             {
                 if (playFx == null)
-                    playFx = new PlayFxHandler(value);
+                    playFx = value;
                 else
                     StageBase.playFx += value;
             }
@@ -187,7 +187,7 @@ namespace GameBase
             add
             {
                 if (changeVolume == null)
-                    changeVolume = new ChangeVolumeHandler(value);
+                    changeVolume = value;
                 else
                     StageBase.changeVolume += value;
             }

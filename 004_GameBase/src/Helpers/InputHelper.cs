@@ -18,7 +18,7 @@ namespace GameBase.Helpers
         public event KeyStateChangedHandler keyStateChanged;
 
         /// <summary>
-        /// Handler for input states; the first subscriber is wrapped in a new handler
+        /// Handler for input states; the first subscriber is stored as it is
         /// </summary>
         public event KeyStateChangedHandler KeyStateChanged
         {
@@ -26,9 +26,9 @@ namespace GameBase.Helpers
             {
                 if (keyStateChanged == null)
                 {
-                    // The first subscriber is stored as a new delegate that invokes it, and later
+                    // The first subscriber is stored as it is, so removing it works, and later
                     // subscribers are combined onto that one.
-                    keyStateChanged = new KeyStateChangedHandler(value.Invoke);
+                    keyStateChanged = value;
                     return;
                 }
                 keyStateChanged += value;
@@ -110,7 +110,7 @@ namespace GameBase.Helpers
                                 stateArgs = new KeyStateChangedArgs(item);
                                 // The sender is always null. The argument holds the tracked entry
                                 // itself.
-                                keyStateChanged(null, stateArgs);
+                                keyStateChanged?.Invoke(null, stateArgs);
                             }
 
                             // if the key was originally pressed then is now released, raise the keyreleased event for HandleInput
@@ -120,7 +120,7 @@ namespace GameBase.Helpers
                                 item.State = State.keyReleased;
 
                                 stateArgs = new KeyStateChangedArgs(item);
-                                keyStateChanged(null, stateArgs);
+                                keyStateChanged?.Invoke(null, stateArgs);
                             }
                         }
                     }
