@@ -11,7 +11,7 @@ namespace CoreLayer
 {
     public static class GameManager
     {
-        public static Game GameIstance{get;set;}
+        public static Game GameInstance{get;set;}
 
         private static StageBase stage;
 
@@ -56,8 +56,8 @@ namespace CoreLayer
 
         public static void Exit()
         {
-            if(GameIstance != null)
-            GameIstance.Exit();
+            if(GameInstance != null)
+            GameInstance.Exit();
         }
 
         //Core game

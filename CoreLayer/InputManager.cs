@@ -13,12 +13,12 @@ namespace CoreLayer
             if ((keys.Count() == 0))
                 return;
 
-            IReceiveInput reciver = StagesManager.Stage as IReceiveInput;
+            IReceiveInput receiver = StagesManager.Stage as IReceiveInput;
             // Input reaches only the current stage, and only when it both implements IReceiveInput
             // and reports HasKeyboard.
-            if (reciver != null && StagesManager.Stage.HasKeyboard)
+            if (receiver != null && StagesManager.Stage.HasKeyboard)
             {
-                reciver.SendInput(keys);
+                receiver.SendInput(keys);
             }
         }
     }

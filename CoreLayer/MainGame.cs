@@ -22,7 +22,7 @@ namespace CoreLayer
             graphics.PreferredBackBufferWidth = 1600;
             graphics.PreferredBackBufferHeight = 900;
             Content.RootDirectory = "ResourcesLibrary";
-            GameManager.GameIstance = this;
+            GameManager.GameInstance = this;
         }
 
         protected override void LoadContent()
@@ -34,7 +34,7 @@ namespace CoreLayer
 
             // StagesManager subscribes the stage events when it is first touched, and LevelOne
             // already plays its music while it is built.
-            StagesManager.foo();
+            StagesManager.Initialize();
             StagesManager.Stage = new LevelOne();
         }
 

@@ -30,7 +30,7 @@ namespace CoreLayer
             StageBase.ChangeVolumeEvent += new ChangeVolumeHandler(AudioManager.ChangeVolume); 
         }
 
-        public static void foo()
+        public static void Initialize()
         {
         }
 

@@ -341,9 +341,9 @@ namespace GameBase
 
             // Adding or removing updatables from inside an Update call throws
             // InvalidOperationException, because the list is being enumerated.
-            foreach (GameBase.Interfaces.IUpdatable aux in this.Updatables)
+            foreach (GameBase.Interfaces.IUpdatable updatable in this.Updatables)
             {
-                aux.Update(gameTime);
+                updatable.Update(gameTime);
             }
         }
 

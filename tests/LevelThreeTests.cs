@@ -54,7 +54,7 @@ namespace Adventure.Tests
             Press(42, Keys.Right);
             Assert.True(Field<Sprite2D>(level, "censored").IsVisible);
             Assert.False(Field<Sprite2D>(level, "policeMan").IsVisible);
-            Assert.True(Field<Sprite2D>(level, "diedPoliceMan").IsVisible);
+            Assert.True(Field<Sprite2D>(level, "deadPoliceMan").IsVisible);
             Assert.False(Field<Sprite2D>(level, "door").IsVisible);
             Frames(3);
             Assert.True(Field<Sprite2D>(level, "censored").IsVisible);

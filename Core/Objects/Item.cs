@@ -28,7 +28,7 @@ namespace Core.Objects
             public Sprite2D Sprite { get; set; }
             public bool IsEventResolved { get; set; }
             public bool HasFocus { get; set; }
-            public bool IsLightned { get; set; }
+            public bool IsLit { get; set; }
             public int HeroSelected { get; set; }
             public bool IsActive { get; set; }
             public int DelayToActivate { get; set; }
@@ -125,7 +125,7 @@ namespace Core.Objects
                         DelayToActivate = 1000;
                 }
 
-                if (IsLightned == true)
+                if (IsLit == true)
                 {
                     // HeroSelected outside 1 to 3 leaves the texture unchanged while lit.
                     switch (HeroSelected)

@@ -266,16 +266,16 @@ namespace Core.Stages
 
                                 // A fresh Random each step is seeded from the clock; two created
                                 // within the same tick give the same footstep.
-                                Random FootStep = new Random();
+                                Random random = new Random();
 
-                                // The upper bound is exclusive, so f is between 1 and 21 and picks
-                                // one of Footstep1 to Footstep21.
-                                int f = FootStep.Next(1, 22);
+                                // The upper bound is exclusive, so randomNumber is between 1 and 21
+                                // and picks one of Footstep1 to Footstep21.
+                                int randomNumber = random.Next(1, 22);
                                 // The sound plays only when the animation has wrapped back to
                                 // frame zero, once per walk cycle.
                                 if (heroes[i].ActualFrame == Point.Zero)
                                 {
-                                    StageBase.PlayFx("Footsteps/Footstep" + f.ToString() + ".wav");
+                                    StageBase.PlayFx("Footsteps/Footstep" + randomNumber + ".wav");
                                 }
 
 
@@ -354,15 +354,15 @@ namespace Core.Stages
                 {
                     heroes[i].HasFocus = false;
                     StageBase.ChangeVolume(heroes[i].MusicName, -10000);
-                    int Nextindex;
+                    int nextIndex;
                     if (i < heroes.Count - 1)
                     {
-                        Nextindex = i + 1;
+                        nextIndex = i + 1;
                     }
-                    else Nextindex = 0;
+                    else nextIndex = 0;
 
-                    heroes[Nextindex].HasFocus = true;
-                    StageBase.ChangeVolume(heroes[Nextindex].MusicName);
+                    heroes[nextIndex].HasFocus = true;
+                    StageBase.ChangeVolume(heroes[nextIndex].MusicName);
                     return;
                 }
                 else StageBase.ChangeVolume(heroes[i].MusicName, -10000);

@@ -136,10 +136,10 @@ namespace Core.Stages
             areaLuce.Y = (int)myHero.Position.Y - 50; 
 
             if (areaLuce.Intersects(button.ColliderArea())){
-                button.IsLightned = true;
+                button.IsLit = true;
             }
             else
-                button.IsLightned = false;
+                button.IsLit = false;
 
             // The prompt disappears after pushing because ButtonInteract sets IsActive false.
             if(button.HasFocus){

@@ -37,7 +37,7 @@ namespace Core.Stages
 
 
 
-        Sprite2D policeMan, diedPoliceMan, censored;
+        Sprite2D policeMan, deadPoliceMan, censored;
         Rectangle policeManRect;
 
         Label pressTab;
@@ -129,10 +129,10 @@ namespace Core.Stages
             censored.IsVisible = false;
 
 
-            diedPoliceMan = new Sprite2D(false);
-            diedPoliceMan.Texture = LoadResources.Load<Texture2D>("LevelThree/poliziottodeaddo");
-            diedPoliceMan.Position = new Vector2(1450, 450);
-            diedPoliceMan.IsVisible = false;
+            deadPoliceMan = new Sprite2D(false);
+            deadPoliceMan.Texture = LoadResources.Load<Texture2D>("LevelThree/poliziottodeaddo");
+            deadPoliceMan.Position = new Vector2(1450, 450);
+            deadPoliceMan.IsVisible = false;
             
 
             //SPRITE LIST RELATED OBJECTS
@@ -153,7 +153,7 @@ namespace Core.Stages
 
             Drawables.Add(policeMan);
             Drawables.Add(censored);
-            Drawables.Add(diedPoliceMan);
+            Drawables.Add(deadPoliceMan);
 
             //COLLIDERS
             doorRect = new Rectangle((int)door.Position.X, (int)door.Position.Y, door.Texture.Width, door.Texture.Height);
@@ -238,11 +238,11 @@ namespace Core.Stages
             // moved to the focused hero during the previous update.
             if(areaLuce.Intersects(keyKunai.ColliderArea()))
             {
-                keyKunai.IsLightned = true;
+                keyKunai.IsLit = true;
             }
             else
             {
-                keyKunai.IsLightned = false;
+                keyKunai.IsLit = false;
             }
 
             
@@ -260,8 +260,8 @@ namespace Core.Stages
                     // the loop still continues afterwards in this frame.
                     if (h.Position.X > 1620)
                     {
-                        LevelFour l = new LevelFour();
-                        StageTransactionArgs args = new StageTransactionArgs(l, StageTransactionArgs.TransactionTo.Next);
+                        LevelFour nextLevel = new LevelFour();
+                        StageTransactionArgs args = new StageTransactionArgs(nextLevel, StageTransactionArgs.TransactionTo.Next);
                         RaiseStageTransaction(this, args, true);
                     }
                     // The cone texture is offset by (-1900, -900) from the hero. For a hero at
@@ -288,7 +288,7 @@ namespace Core.Stages
                                 isDoorOpened = true;
                                 door.IsVisible = false;
                                 policeMan.IsVisible = false;
-                                diedPoliceMan.IsVisible = true ;
+                                deadPoliceMan.IsVisible = true ;
 
                                 // Restarting the timer keeps the censor overlay on screen for 500
                                 // ms.

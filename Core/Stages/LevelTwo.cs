@@ -196,10 +196,10 @@ namespace Core.Stages
             areaLuce.Y = (int)myHero.Position.Y + 20; 
 
             if (areaLuce.Intersects(key.ColliderArea())){
-                key.IsLightned = true;
+                key.IsLit = true;
             }
             else
-                key.IsLightned = false;
+                key.IsLit = false;
 
             // The prompt shows only while the key has focus and is still active; after pickup
             // KeyInteract makes it inactive, hiding it.

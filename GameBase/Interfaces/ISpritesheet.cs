@@ -14,12 +14,12 @@ namespace GameBase.Interfaces
         Rectangle Area { get; set; }
         
         /// <summary>
-        /// Frame number of the texture currently
+        /// Total frame number of the texture sheet
         /// </summary>
         Point FrameNumber { get; set; }
 
         /// <summary>
-        /// Total frame number of the texture sheet
+        /// Frame number of the texture currently
         /// </summary>
         Point ActualFrame { get; set; }
     }
