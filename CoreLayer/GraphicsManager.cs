@@ -31,7 +31,7 @@ namespace CoreLayer
         {
             if (drawable.IsVisible && drawable.Texture != null)
                 CurrentSpriteBatch.Draw(drawable.Texture, drawable.Position, null,
-                     new Color(255, 255, 255, 255), drawable.Rotation, drawable.Origin, drawable.Scale,
+                     Color.White, drawable.Rotation, drawable.Origin, drawable.Scale,
                      drawable.Effect, drawable.Depth);
         }
 
@@ -54,11 +54,11 @@ namespace CoreLayer
                                 (drawables[a].Texture.Height / (drawables[a] as ISpritesheet).FrameNumber.Y),
                                 drawables[a].Texture.Width / (drawables[a] as ISpritesheet).FrameNumber.X,
                                 drawables[a].Texture.Height / (drawables[a] as ISpritesheet).FrameNumber.Y),
-                                new Color(255, 255, 255, 255), drawables[a].Rotation, drawables[a].Origin, drawables[a].Scale,
+                                Color.White, drawables[a].Rotation, drawables[a].Origin, drawables[a].Scale,
                                 drawables[a].Effect, drawables[a].Depth);
                     else
                         CurrentSpriteBatch.Draw(drawables[a].Texture, drawables[a].Position, null,
-                            new Color(255, 255, 255, 255), drawables[a].Rotation, drawables[a].Origin, drawables[a].Scale,
+                            Color.White, drawables[a].Rotation, drawables[a].Origin, drawables[a].Scale,
                             drawables[a].Effect, drawables[a].Depth);
                 }
         }
@@ -73,7 +73,7 @@ namespace CoreLayer
                     spriteSheet.ActualFrame.Y * (spriteSheet.Texture.Height / spriteSheet.FrameNumber.Y),
                     spriteSheet.Texture.Width / spriteSheet.FrameNumber.X,
                     spriteSheet.Texture.Height / spriteSheet.FrameNumber.Y),
-                    new Color(255, 255, 255, 255), spriteSheet.Rotation, spriteSheet.Origin, spriteSheet.Scale,
+                    Color.White, spriteSheet.Rotation, spriteSheet.Origin, spriteSheet.Scale,
              spriteSheet.Effect, spriteSheet.Depth);
         }
 
@@ -106,16 +106,16 @@ namespace CoreLayer
                         // on top.
                         CurrentSpriteBatch.DrawString(font, iDText.Text,
                             new Vector2(iDText.Position.X + 3f, iDText.Position.Y),
-                            new Color(0,0,0,255),0, iDText.Origin,1f,SpriteEffects.None,0.04f);
+                            Color.Black,0, iDText.Origin,1f,SpriteEffects.None,0.04f);
                         CurrentSpriteBatch.DrawString(font, iDText.Text,
                             new Vector2(iDText.Position.X - 3f, iDText.Position.Y),
-                            new Color(0,0,0,255),0, iDText.Origin,1f,SpriteEffects.None,0.03f);
+                            Color.Black,0, iDText.Origin,1f,SpriteEffects.None,0.03f);
                         CurrentSpriteBatch.DrawString(font, iDText.Text,
                             new Vector2(iDText.Position.X , iDText.Position.Y + 3f),
-                            new Color(0,0,0,255),0, iDText.Origin,1f,SpriteEffects.None,0.02f);
+                            Color.Black,0, iDText.Origin,1f,SpriteEffects.None,0.02f);
                         CurrentSpriteBatch.DrawString(font, iDText.Text,
                             new Vector2(iDText.Position.X, iDText.Position.Y-3f),
-                            new Color(0,0,0,255),0, iDText.Origin,1f,SpriteEffects.None,0.01f);
+                            Color.Black,0, iDText.Origin,1f,SpriteEffects.None,0.01f);
                         CurrentSpriteBatch.DrawString(font, iDText.Text,
                             new Vector2(iDText.Position.X - 2f, iDText.Position.Y - 2f),
                             new Color(0, 0, 0, 155), 0, iDText.Origin, 1f, SpriteEffects.None, 0.01f);

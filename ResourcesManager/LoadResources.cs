@@ -16,8 +16,7 @@ namespace ResourcesManager
         /// </summary>
         public static T Load<T>(string fileName)
         {
-            var content = Content.Load<T>(fileName);
-            return content;
+            return Content.Load<T>(fileName);
         }
 
         public static Audio LoadAudioFromStream(string fileName, bool autoRun = true)

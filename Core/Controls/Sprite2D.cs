@@ -87,7 +87,7 @@ namespace Core.Controls
             Depth = 0.05f;
             IsVisible = true;
             Origin = Vector2.Zero;
-            Scale = new Vector2(1f);
+            Scale = Vector2.One;
             CanChange = canChange;
             // Alpha is set to 255 here, a 0 to 255 scale rather than 0 to 1.
             Alpha = 255;

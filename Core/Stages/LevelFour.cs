@@ -60,7 +60,7 @@ namespace Core.Stages
         public void Initialize()
         {
             Texture = LoadResources.Load<Texture2D>("fondale");
-            Scale = new Vector2(1);
+            Scale = Vector2.One;
             IsVisible = true;
             Depth = 1;
 
@@ -100,7 +100,7 @@ namespace Core.Stages
             //Cono di luce
             conoLuce = new Sprite2D ();
             conoLuce.Texture = LoadResources.Load<Texture2D>("conoOmbra");
-            conoLuce.Position = new Vector2 (0, 0);
+            conoLuce.Position = Vector2.Zero;
             conoLuce.Depth = 0.02f;
             // Only the size matters here; the position is overwritten on the first Update.
             areaLuce = new Rectangle(0, 0, 320, 310);

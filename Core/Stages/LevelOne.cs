@@ -56,7 +56,7 @@ namespace Core.Stages
                 private void Initialize()
                 {
                     Texture = ResourcesManager.LoadResources.Load<Texture2D>("fondale");
-                    Scale = new Vector2(1f);
+                    Scale = Vector2.One;
                     IsVisible = true;
                     Depth = 1f;
 
@@ -94,7 +94,7 @@ namespace Core.Stages
 
                         conoLuce = new Sprite2D(false);
                         conoLuce.Texture = ResourcesManager.LoadResources.Load<Texture2D>("conoOmbra");
-                        conoLuce.Position = new Vector2(0, 0);
+                        conoLuce.Position = Vector2.Zero;
                         conoLuce.Depth = 0.02f;
                         // Light area here is 330x370, larger than in LevelTwo, and is placed 50 px
                         // above the hero in Update.

@@ -56,7 +56,7 @@ namespace Core.Stages
              
 
             Texture = LoadResources.Load<Texture2D>("fondale");
-            Scale = new Vector2(1.0f);
+            Scale = Vector2.One;
             IsVisible = true;
             Depth = 1.0f;
 
@@ -81,7 +81,7 @@ namespace Core.Stages
             ////conoLuce
             conoLuce = new Sprite2D(false);
             conoLuce.Texture = LoadResources.Load<Texture2D>("conoOmbra");
-            conoLuce.Position = new Vector2(0, 0);
+            conoLuce.Position = Vector2.Zero;
             conoLuce.Depth = 0.02f;
 
             areaLuce = new Rectangle(0, 0, 320, 310);
@@ -435,11 +435,10 @@ namespace Core.Stages
                                 h.walkDelay = 0;
 
                                 h.NextFrame();
-                                var size = 22;
                                 // A new Random is created on each step. Next(1, 22) gives a
                                 // footstep number from 1 to 21.
                                 var rand = new Random();
-                                var number = rand.Next(1, size);
+                                var number = rand.Next(1, 22);
                                 // A footstep sound plays only when the animation wraps back to
                                 // frame (0,0).
                                 if (h.ActualFrame == Point.Zero)

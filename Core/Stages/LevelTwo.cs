@@ -64,7 +64,7 @@ namespace Core.Stages
                 private void Initialize()
                 {
                     Texture = ResourcesManager.LoadResources.Load<Texture2D>("fondale");
-                    Scale = new Vector2(1f);
+                    Scale = Vector2.One;
                     IsVisible = true;
                     Depth = 1f;
 
@@ -97,7 +97,7 @@ namespace Core.Stages
 
                         conoLuce = new Sprite2D(false);
                         conoLuce.Texture = ResourcesManager.LoadResources.Load<Texture2D>("conoOmbra");
-                        conoLuce.Position = new Vector2(0, 0);
+                        conoLuce.Position = Vector2.Zero;
                         conoLuce.Depth = 0.02f;
                         // Light area is 320x310; Update recenters it under the hero every frame to
                         // decide whether the key shows its lit texture.
